@@ -25,9 +25,11 @@ public class MenuManager : MonoBehaviour {
     }
 	public void Sharebtn()
 	{
+        GameSettings.instance.Share(GameSettings.instance.sharedTexture);
     }
 	public void RateUsbtn()
 	{
+        GameSettings.instance.Rate();
     }
 
 }
