@@ -1,0 +1,86 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class AdsTests : GameTest
+{
+    static string ToastText() { return Obj("Toast").transform.GetChild(0).GetComponent<Text>().text; }
+
+    static int Count(string text, string part) { return text.Split(part).Length - 1; }
+
+    static void SetAds(string field, object value)
+    {
+        typeof(MobileAds).GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(MobileAds.instance, value);
+    }
+
+    [Fact]
+    public void AnAdmobVideoPaysFiveCoinsAndTheNextLoadsASecondLaterAndCoinsAreKept()
+    {
+        Start();
+        Assert.Equal(100, GameSettings.Coins);
+        Run("MobileAds.NeedVideoAdmob true");
+        Assert.Contains("Rewarded video ad shown: android-video", Output());
+        Assert.Equal(105, GameSettings.Coins);
+        Assert.Equal("You got 5 free coins.", ToastText());
+        Run("wait 1", "MobileAds.NeedVideoAdmob true");
+        Assert.Equal(110, GameSettings.Coins);
+        Start();
+        Assert.Equal(110, GameSettings.Coins);
+    }
+
+    [Fact]
+    public void AVideoLoadsNoNextOneSoTheSecondRequestToastsTheFailure()
+    {
+        Start();
+        Run("MobileAds.NeedVideo false");
+        Assert.Contains("Rewarded video ad shown", Output());
+        Assert.Equal(100, GameSettings.Coins);
+        Run("wait 1", "MobileAds.NeedVideo true");
+        Assert.DoesNotContain("Rewarded video ad shown", Output());
+        Assert.Equal("Video ad failed to load. TRY AGAIN.", ToastText());
+        Assert.Equal(100, GameSettings.Coins);
+    }
+
+    [Fact]
+    public void AdIdsFollowTestModeAndPlatformAndAnEmptyIdFailsToLoad()
+    {
+        Start(GameSettings.Platforms.iOS);
+        Run("MobileAds.NeedVideoAdmob false");
+        string printed = Output();
+        Assert.Contains("Banner ad shown: ca-app-pub-3940256099942544/2934735716", printed);
+        Assert.Contains("Rewarded video ad shown: ios-video", printed);
+        SetAds("admobTestMode", false);
+        SetAds("interApple", "");
+        Run("MobileAds.NeedInterstitial");
+        printed = Output();
+        Assert.Contains("Interstitial ad shown: ca-app-pub-3940256099942544/4411468910", printed);
+        Assert.Contains("InterstitialFailedToLoad event received", printed);
+        Run("MobileAds.NeedInterstitial");
+        Assert.DoesNotContain("Interstitial ad shown", Output());
+    }
+
+    [Fact]
+    public void DisablingAdsHidesTheBannerShowsNoAdAndIsKeptAcrossRuns()
+    {
+        Start();
+        Run("MobileAds.DisableAds");
+        Assert.Contains("Banner ad hidden", Output());
+        Assert.False(MobileAds.showingBanner);
+        Run("MobileAds.NeedInterstitial");
+        Assert.DoesNotContain("Interstitial ad shown", Output());
+        Start();
+        string printed = Output();
+        Assert.DoesNotContain("Create Banner Request Sent", printed);
+        Assert.DoesNotContain("Banner ad shown", printed);
+    }
+
+    [Fact]
+    public void PushIsStartedOnceWithItsHandlerAndInFocusOption()
+    {
+        Start();
+        Run("GameSettings.LoadScene GamePlay", "wait 0.1");
+        Assert.Equal(1, Count(Output(), "OneSignal started for YOUR_ONESIGNAL_APP_ID with a notification handler"));
+        Assert.Equal(OneSignal.OSInFocusDisplayOption.Notification, OneSignal.inFocusDisplayType);
+    }
+}
