@@ -101,10 +101,8 @@ public class FadeManager : MonoBehaviour
     {
         float count = 0;
 
-        // This sets the overlay to opaque yellow (1,1,0), but the first frame of the loop sets it
-        // to black with falling alpha. Nothing here hides the fader at the end, so the object
-        // stays active.
-        imageBlack.color = new Color(1, 1, 0, 1.0f - count);
+        // The overlay holds opaque black for pDuration seconds, fades out, and the fader is hidden.
+        imageBlack.color = new Color(0, 0, 0, 1.0f - count);
         yield return new WaitForSeconds(pDuration);
         while (count < 1.0f)
         {
@@ -112,6 +110,7 @@ public class FadeManager : MonoBehaviour
             imageBlack.color = new Color(0, 0, 0, 1.0f - count);
             yield return null;
         }
+        this.gameObject.SetActive(false);
         yield return null;
     }
 

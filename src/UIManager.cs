@@ -98,8 +98,7 @@ public class UIManager : MonoBehaviour
 
     public void DeactivatePanel(string key)
     {
-
-        Debug.Log("DeactivatePanel at UIManager, check this method as I've commented it");
+        GetPanelGameobject(key).SetActive(false);
     }
 
     public void ActivePanelForThisKeyWithFadding(string key)
