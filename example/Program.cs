@@ -92,15 +92,16 @@ public static class Program
     {
         value = null;
         bool quoted = word.Length > 1 && word.StartsWith("\"") && word.EndsWith("\"");
+        string text = quoted ? word.Substring(1, word.Length - 2) : word;
         float[] xyz = word.Split(',').Select(s => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : float.NaN).ToArray();
-        if (type == typeof(string)) value = quoted ? word.Substring(1, word.Length - 2) : word;
+        if (type == typeof(string)) value = text;
+        else if (type == typeof(GameObject)) value = Find(text);
+        else if (typeof(Component).IsAssignableFrom(type)) value = Find(text)?.GetComponent(type);
         else if (quoted) return false;
         else if (type == typeof(int) && int.TryParse(word, out int i)) value = i;
         else if (type == typeof(float) && xyz.Length == 1 && !float.IsNaN(xyz[0])) value = xyz[0];
         else if (type == typeof(bool) && bool.TryParse(word, out bool b)) value = b;
         else if (type == typeof(Vector3) && xyz.Length == 3 && !xyz.Any(float.IsNaN)) value = new Vector3(xyz[0], xyz[1], xyz[2]);
-        else if (type == typeof(GameObject)) value = Find(word);
-        else if (typeof(Component).IsAssignableFrom(type)) value = Find(word)?.GetComponent(type);
         return value != null;
     }
 
