@@ -1,18 +1,9 @@
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class AdsTests : GameTest
 {
-    static string ToastText() { return Obj("Toast").transform.GetChild(0).GetComponent<Text>().text; }
-
     static int Count(string text, string part) { return text.Split(part).Length - 1; }
-
-    static void SetAds(string field, object value)
-    {
-        typeof(MobileAds).GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(MobileAds.instance, value);
-    }
 
     [Fact]
     public void AnAdmobVideoPaysFiveCoinsAndTheNextLoadsASecondLaterAndCoinsAreKept()
@@ -50,8 +41,8 @@ public class AdsTests : GameTest
         string printed = Output();
         Assert.Contains("Banner ad shown: ca-app-pub-3940256099942544/2934735716", printed);
         Assert.Contains("Rewarded video ad shown: ios-video", printed);
-        SetAds("admobTestMode", false);
-        SetAds("interApple", "");
+        SetField(MobileAds.instance, "admobTestMode", false);
+        SetField(MobileAds.instance, "interApple", "");
         Run("MobileAds.NeedInterstitial");
         printed = Output();
         Assert.Contains("Interstitial ad shown: ca-app-pub-3940256099942544/4411468910", printed);

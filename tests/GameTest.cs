@@ -59,6 +59,14 @@ public abstract class GameTest : IDisposable
         return text;
     }
 
+    protected static string ToastText() { return Obj("Toast").transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text; }
+
+    // Sets a serialized field, as the inspector does.
+    protected static void SetField(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+    }
+
     protected static T Find<T>() where T : Component { return (T)Program.FindComponent(typeof(T)); }
     protected static GameObject Obj(string name) { return Program.Find(name); }
     protected static bool Shown(string name) { return Obj(name).activeInHierarchy; }

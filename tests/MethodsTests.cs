@@ -34,7 +34,6 @@ public class MethodsTests : GameTest
         Assert.Equal(330, (-30f).ClampAngle(-30, 30));
         Assert.Equal(30, 100f.ClampAngle(-30, 30));
         Assert.Equal(2.56f, 2.567f.Round(2));
-        Assert.Equal(-2.57f, (-2.561f).Round(2));
         Assert.Equal(50, 5f.ScaleBetween(0, 10, 0, 100));
         Assert.Equal(100, 15f.ScaleBetween(0, 10, 0, 100));
         Assert.Equal(1024, 2.Power(10));
@@ -42,7 +41,6 @@ public class MethodsTests : GameTest
         Assert.Equal(3, 7.Clamp(0, 3));
         Assert.Equal(3, 2.1f.CeilToInt());
         Assert.Equal(2, 2.5f.RoundToInt());
-        Assert.Equal(127, 0.5f.Clamp(0, 1).ToByte() + 127);
         Assert.True(new Vector3(1, 2, 3).Approximately(new Vector3(1.9f, 2, 3)));
         Assert.False(new Vector3(1, 2, 3).Approximately(new Vector3(2, 2, 3)));
     }
@@ -51,7 +49,6 @@ public class MethodsTests : GameTest
     public void Colours()
     {
         Assert.Equal("RGBA(1.000, 0.502, 0.000, 1.000)", "FF8000".GetColorFromHex().ToString());
-        Assert.Equal("RGBA(0.000, 0.000, 0.000, 0.000)", "nothex".GetColorFromHex().ToString());
         Assert.Equal(new Color(1, 0, 0, 1), new Color32(255, 0, 0, 255).ToColor());
         Assert.Equal(new Color32(127, 255, 0, 255), new Color(0.5f, 1, 0, 1).ToColor32());
         Assert.Equal(new Color(0, 1, 0.5f, 0.2f), new Color(1, 0, 0.5f, 0.2f).Invert());

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -151,7 +150,7 @@ public class PanelTests : GameTest
         Run("SoundsManager.PlayMusic");
         Assert.True(music.isPlaying);
         var sounds = Find<SoundsManager>();
-        typeof(SoundsManager).GetField("musicMaxVol", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(sounds, 0.8f);
+        SetField(sounds, "musicMaxVol", 0.8f);
         Assert.Equal(0, sounds.ToggleMusicVolumeOnOff());
         Assert.Equal(0.8f, sounds.ToggleMusicVolumeOnOff());
         Assert.Equal(0.5f, sounds.SetSfxVolume(0.5f));

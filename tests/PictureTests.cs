@@ -1,18 +1,10 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class PictureTests : GameTest
 {
-    static string ToastText() { return Obj("Toast").transform.GetChild(0).GetComponent<Text>().text; }
-
-    static void SetShareSubject(string subject)
-    {
-        typeof(GameSettings).GetField("shareSubject", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(GameSettings.instance, subject);
-    }
-
     [Fact]
     public void APictureIsSavedAsAJpgCountingAcrossRunsAndTheCanvasComesBack()
     {
@@ -44,7 +36,7 @@ public class PictureTests : GameTest
         Assert.Contains("startActivity: chooser \"My doll\" for android.content.Intent{action=android.intent.action.SEND, type=image/*, " +
             "android.intent.extra.STREAM=file://" + png + ", android.intent.extra.TEXT=Look at the doll I dressed!" + System.Environment.NewLine +
             "https://play.google.com/store/apps/details?id=com.example.dollgame}", Output());
-        SetShareSubject("");
+        SetField(GameSettings.instance, "shareSubject", "");
         Run("MenuManager.Sharebtn");
         Assert.Equal(110, GameSettings.Coins);
         Assert.Contains("startActivity: chooser \"DollGame\"", Output());

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -99,11 +98,6 @@ public class RoundTests : GameTest
         Assert.True(Shown("Play"));
     }
 
-    static void SetPrefab(object component, string field, object value)
-    {
-        component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
-    }
-
     [Fact]
     public void TheServicesCheckReportsTestModeShareMessageUrlAndTexture()
     {
@@ -120,9 +114,9 @@ public class RoundTests : GameTest
         Start();
         GameObject prefab = Obj("Assets").transform.GetChild(0).gameObject;
         var settings = prefab.GetComponent<GameSettings>();
-        SetPrefab(prefab.GetComponent<MobileAds>(), "admobTestMode", false);
-        SetPrefab(settings, "shareMessage", "");
-        SetPrefab(settings, "appleRateURL", "");
+        SetField(prefab.GetComponent<MobileAds>(), "admobTestMode", false);
+        SetField(settings, "shareMessage", "");
+        SetField(settings, "appleRateURL", "");
         settings.sharedTexture.isReadable = false;
         Output();
         Run("ServicesInitializer.Check");

@@ -24,7 +24,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            if (original is Component c) return (T)(Object)Engine.Clone(c.gameObject).GetComponent(c.GetType());
             return (T)(Object)Engine.Clone((GameObject)(Object)original);
         }
 

@@ -14,12 +14,12 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float fixedDeltaTime = 0.02f;
         public static float deltaTime { get; internal set; }
-        public static int frameCount { get; internal set; }
+        internal static int frameCount;
         public static float time { get { return (float)scaled; } }
         public static float realtimeSinceStartup { get { return (float)real; } }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Log, Exception }
 
     public static class Application
     {
@@ -53,7 +53,7 @@ namespace UnityEngine
         }
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
@@ -144,7 +144,7 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
