@@ -140,7 +140,7 @@ namespace UnityEngine
         [NonSerialized] Transform parentTransform;
         [NonSerialized] internal List<Transform> children = new List<Transform>();
 
-        public Transform parent { get { return parentTransform; } set { SetParent(value); } }
+        public Transform parent { get { return parentTransform; } }
 
         public void SetParent(Transform parent, bool worldPositionStays = true)
         {
