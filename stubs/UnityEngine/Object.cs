@@ -203,8 +203,8 @@ namespace UnityEngine
 
     public struct Rect
     {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public float width, height;
+        public Rect(float width, float height) { this.width = width; this.height = height; }
         public Vector2 size { get { return new Vector2(width, height); } }
     }
 
@@ -218,10 +218,10 @@ namespace UnityEngine
         {
             get
             {
-                Rect outer = parent is RectTransform p ? p.rect : new Rect(0, 0, Screen.width, Screen.height);
+                Rect outer = parent is RectTransform p ? p.rect : new Rect(Screen.width, Screen.height);
                 float width = outer.width * (anchorMax.x - anchorMin.x) + offsetMax.x - offsetMin.x;
                 float height = outer.height * (anchorMax.y - anchorMin.y) + offsetMax.y - offsetMin.y;
-                return new Rect(-pivot.x * width, -pivot.y * height, width, height);
+                return new Rect(width, height);
             }
         }
     }
