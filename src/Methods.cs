@@ -109,7 +109,7 @@ public static class Methods {
         List<RaycastResult> results = new List<RaycastResult>();
         EventSystem.current.RaycastAll(eventData, results);
 
-        return results.Count > 0;
+        return results.Exists(result => result.gameObject == go);
     }
     #endregion
     #region STRING

@@ -24,6 +24,7 @@ public class MobileAds : MonoBehaviour {
 
     private string testBanner = "ca-app-pub-3940256099942544/2934735716";
     private string testInter = "ca-app-pub-3940256099942544/4411468910";
+    private string testVideo = "ca-app-pub-3940256099942544/1712485313";
 
     private enum Initializations {
         Manual,
@@ -58,6 +59,8 @@ public class MobileAds : MonoBehaviour {
     private BannerView banner;
     private InterstitialAd interstitial;
     private RewardBasedVideoAd video;
+    // set when the SDK rewards the user for the video being shown
+    private bool videoRewarded;
 
     public static MobileAds instance;
 
@@ -179,8 +182,8 @@ public class MobileAds : MonoBehaviour {
         banner.OnAdLoaded += AdLoaded;
         // Called when an ad request failed to load.
         banner.OnAdFailedToLoad += AdFailedToLoad;
-        // Called when an ad request has successfully loaded.
-        banner.OnAdLoaded += AdOpened;
+        // Called when an ad is clicked.
+        banner.OnAdOpening += AdOpened;
         // Called when the user returned from the app after an ad click.
         banner.OnAdClosed += AdClosed;
         // Called when the ad click caused the user to leave the application.
@@ -344,14 +347,18 @@ public class MobileAds : MonoBehaviour {
 
         // build decides
         if (!Application.isEditor) {
-            switch (GameSettings.instance.platform) {
-                case GameSettings.Platforms.Android:
-                    id = videoAndroid;
-                    break;
+            if (admobTestMode) {
+                id = testVideo;
+            } else {
+                switch (GameSettings.instance.platform) {
+                    case GameSettings.Platforms.Android:
+                        id = videoAndroid;
+                        break;
 
-                case GameSettings.Platforms.iOS:
-                    id = videoApple;
-                    break;
+                    case GameSettings.Platforms.iOS:
+                        id = videoApple;
+                        break;
+                }
             }
         }
 
@@ -388,9 +395,8 @@ public class MobileAds : MonoBehaviour {
 
     // shows the admob ad, returns 'false' otherwise to flag the custom video
     private bool ShowAdmobVideo () {
-        // Read before the editor check, so the shared instance must exist even when running in the
-        // editor.
-        bool mustCreate = video.IsLoaded ();
+        // Read before the editor check. With ads disabled no video was created, and none is loaded.
+        bool mustCreate = video != null && video.IsLoaded ();
         if (Application.isEditor) {
             Debug.Log ("Show Video");
             // In the editor this always reports success without showing anything.
@@ -427,20 +433,22 @@ public class MobileAds : MonoBehaviour {
 
     private void RewardBasedVideoClosed (object sender, System.EventArgs args) {
         Debug.Log ("RewardBasedVideoClosed event received");
-        // The coins are granted when the ad closes, based on the rewardNeeded flag set by the
-        // caller. The SDK's reward amount is only logged.
-        if (rewardNeeded) {
+        // The coins are granted when the ad closes, if the SDK rewarded the user and the caller set
+        // rewardNeeded. The SDK's reward amount is only logged.
+        if (rewardNeeded && videoRewarded) {
             Toast.Show ("You got " + videoAdReward + " free coins.", 2);
-            // Each close with rewardNeeded set adds videoAdReward coins, 5 by default, so watching
-            // twice gives 10.
+            // Each rewarded close with rewardNeeded set adds videoAdReward coins, 5 by default, so
+            // watching twice gives 10.
             GameSettings.Coins += videoAdReward;
         }
+        videoRewarded = false;
     }
 
     private void RewardBasedVideoRewarded (object sender, Reward args) {
         string type = args.Type;
         double amount = args.Amount;
         Debug.Log ("RewardBasedVideoRewarded event received for " + amount.ToString () + " " + type);
+        videoRewarded = true;
     }
 
     private void RewardBasedVideoLeftApplication (object sender, System.EventArgs args) {
@@ -450,9 +458,10 @@ public class MobileAds : MonoBehaviour {
     // video ad showing custom
     // we popup a message informing that there is no video available, and try again
     private void ShowAnyAvailableVideo () {
-        // Unlike ShowAdmobVideo, this does not start loading another video after showing.
-        if (video.IsLoaded ()) {
+        // Like ShowAdmobVideo, this starts loading another video a second after showing.
+        if (video != null && video.IsLoaded ()) {
             video.Show ();
+            this.Invoke ("CreateVideo", 1f);
         } else {
             Toast.Show ("Video ad failed to load. TRY AGAIN.", 2);
         }
@@ -513,7 +522,8 @@ public class MobileAds : MonoBehaviour {
         if (videoAdmobNeeded) {
             videoAdmobNeeded = false;
             if (instance) {
-                ShowAdmobVideo ();
+                if (!ShowAdmobVideo ())
+                    ShowAnyAvailableVideo ();
             }
         }
     }

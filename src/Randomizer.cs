@@ -46,6 +46,12 @@ public class Randomizer : MonoBehaviour {
         ScreenshotManager.OnScreenshotSaved += OnScreenshotSaved;
     }
 
+    void OnDestroy()
+    {
+        ScreenshotManager.OnScreenshotTaken -= OnScreenshotTaken;
+        ScreenshotManager.OnScreenshotSaved -= OnScreenshotSaved;
+    }
+
     void OnScreenshotSaved(string path)
     {
         print("Screenshot saved on: " + path);

@@ -130,7 +130,7 @@ public class SoundsManager : MonoBehaviour {
         return SetSfxVolume (sfxVol > 0 ? 0 : 1);
     }
 
-    public float SetMasterVolume (int value) {
+    public float SetMasterVolume (float value) {
         VolumeMasterSetting = value;
         return masterVol;
     }

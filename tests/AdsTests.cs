@@ -11,7 +11,7 @@ public class AdsTests : GameTest
         Start();
         Assert.Equal(100, GameSettings.Coins);
         Run("MobileAds.NeedVideoAdmob true");
-        Assert.Contains("Rewarded video ad shown: android-video", Output());
+        Assert.Contains("Rewarded video ad shown", Output());
         Assert.Equal(105, GameSettings.Coins);
         Assert.Equal("You got 5 free coins.", ToastText());
         Run("wait 1", "MobileAds.NeedVideoAdmob true");
@@ -21,15 +21,30 @@ public class AdsTests : GameTest
     }
 
     [Fact]
-    public void AVideoLoadsNoNextOneSoTheSecondRequestToastsTheFailure()
+    public void AVideoLoadsTheNextOneASecondLaterAndARequestBeforeThatToastsTheFailure()
     {
         Start();
         Run("MobileAds.NeedVideo false");
         Assert.Contains("Rewarded video ad shown", Output());
         Assert.Equal(100, GameSettings.Coins);
         Run("wait 1", "MobileAds.NeedVideo true");
+        Assert.Contains("Rewarded video ad shown", Output());
+        Assert.Equal(105, GameSettings.Coins);
+        Run("MobileAds.NeedVideo true");
         Assert.DoesNotContain("Rewarded video ad shown", Output());
         Assert.Equal("Video ad failed to load. TRY AGAIN.", ToastText());
+        Assert.Equal(105, GameSettings.Coins);
+    }
+
+    [Fact]
+    public void AVideoClosedBeforeItsRewardPaysNothing()
+    {
+        Start();
+        MobileAds.NeedVideo(true);
+        var closed = (System.EventHandler<System.EventArgs>)typeof(GoogleMobileAds.Api.Ad)
+            .GetField("OnAdClosed", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .GetValue(GoogleMobileAds.Api.RewardBasedVideoAd.Instance);
+        closed(null, System.EventArgs.Empty);
         Assert.Equal(100, GameSettings.Coins);
     }
 
@@ -40,9 +55,11 @@ public class AdsTests : GameTest
         Run("MobileAds.NeedVideoAdmob false");
         string printed = Output();
         Assert.Contains("Banner ad shown: ca-app-pub-3940256099942544/2934735716", printed);
-        Assert.Contains("Rewarded video ad shown: ios-video", printed);
+        Assert.Contains("Rewarded video ad shown: ca-app-pub-3940256099942544/1712485313", printed);
         SetField(MobileAds.instance, "admobTestMode", false);
         SetField(MobileAds.instance, "interApple", "");
+        Run("wait 1", "MobileAds.NeedVideoAdmob false");
+        Assert.Contains("Rewarded video ad shown: ios-video", Output());
         Run("MobileAds.NeedInterstitial");
         printed = Output();
         Assert.Contains("Interstitial ad shown: ca-app-pub-3940256099942544/4411468910", printed);
@@ -64,6 +81,9 @@ public class AdsTests : GameTest
         string printed = Output();
         Assert.DoesNotContain("Create Banner Request Sent", printed);
         Assert.DoesNotContain("Banner ad shown", printed);
+        Run("MobileAds.NeedVideo true", "MobileAds.NeedVideoAdmob true");
+        Assert.DoesNotContain("NullReferenceException", Output());
+        Assert.Equal("Video ad failed to load. TRY AGAIN.", ToastText());
     }
 
     [Fact]

@@ -191,5 +191,5 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) { }
     }
 
-    public struct RaycastResult { }
+    public struct RaycastResult { public GameObject gameObject; }
 }

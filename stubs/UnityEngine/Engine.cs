@@ -132,12 +132,12 @@ namespace UnityEngine
                 foreach (GameObject g in Tree(go).ToArray())
                 {
                     g.destroyed = true;
-                    foreach (Component c in g.components) c.destroyed = true;
+                    foreach (Component c in g.components) { c.destroyed = true; if (c is MonoBehaviour b && b.awoken) Send(b, "OnDestroy"); }
                 }
             }
             else if (obj is Component c)
             {
-                if (c is MonoBehaviour b) { StopCoroutines(b, null); if (b.onEnabled) Send(b, "OnDisable"); }
+                if (c is MonoBehaviour b) { StopCoroutines(b, null); if (b.onEnabled) Send(b, "OnDisable"); if (b.awoken) Send(b, "OnDestroy"); }
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
             }
