@@ -49,7 +49,7 @@ public class GameSettings : MonoBehaviour {
 	public static float AspectRatio {
 		get {
 			// Height over width, so 1920x1080 gives about 1.78. Values above 1 mean portrait.
-			return (float)Screen.height / (float)Screen.width;
+			return (float)Screen.height / Screen.width;
 		}
 	}
 
@@ -392,19 +392,19 @@ public class GameSettings : MonoBehaviour {
 	public float pinchZoomDirection;
 	public Vector2 moveDir; // to control sideways movement, relative to elevation
 	public bool usingMultiTouch;
-	Vector2 cussPos, lastPos;
+	Vector2 currPos, lastPos;
 	float currDist, lastDist;
 
 	void CalculateZoomData2D () {
 		if (Application.isEditor) {
 			if (Input.GetMouseButtonDown(1)) {
-				cussPos = lastPos = Input.mousePosition;
+				currPos = lastPos = Input.mousePosition;
 			} else if (Input.GetMouseButton(1)) {
-				lastPos = cussPos;
-				cussPos = Input.mousePosition;
+				lastPos = currPos;
+				currPos = Input.mousePosition;
 				// The delta is previous minus current, so dragging right gives a negative x.
-				moveDir.x = (lastPos - cussPos).x;
-				moveDir.y = (lastPos - cussPos).y; // control y for camera
+				moveDir.x = (lastPos - currPos).x;
+				moveDir.y = (lastPos - currPos).y; // control y for camera
 			}
 			if (Input.GetMouseButtonUp(1)) {
 				moveDir = Vector2.zero;
@@ -414,11 +414,11 @@ public class GameSettings : MonoBehaviour {
 			// When the second finger lands, both positions are reset so the first move delta is
 			// zero.
 			if (Input.touches[1].phase == TouchPhase.Began) {
-				lastPos = cussPos = Input.mousePosition;
+				lastPos = currPos = Input.mousePosition;
 			}
-			lastPos = cussPos;
-			cussPos = Input.mousePosition;
-			moveDir = lastPos - cussPos;
+			lastPos = currPos;
+			currPos = Input.mousePosition;
+			moveDir = lastPos - currPos;
 
 			// A zero distance means the pinch has just started. That first frame only records the
 			// distance, so no zoom jump occurs.
@@ -437,10 +437,10 @@ public class GameSettings : MonoBehaviour {
 		} else if (Input.touchCount == 1) {
 			// Lifting to one finger clears the pinch state. usingMultiTouch stays true until every
 			// finger is up.
-			moveDir = cussPos = lastPos = Vector2.zero;
+			moveDir = currPos = lastPos = Vector2.zero;
 			pinchZoomDirection = currDist = lastDist = 0;
 		} else if (Input.touchCount == 0) {
-			moveDir = cussPos = lastPos = Vector2.zero;
+			moveDir = currPos = lastPos = Vector2.zero;
 			pinchZoomDirection = currDist = lastDist = 0;
 			usingMultiTouch = false;
 		}
@@ -454,7 +454,7 @@ public class GameSettings : MonoBehaviour {
 			// 60 frames gives 60.
 			currentFps = (int)(fpsAccumulator / fpsMeasurePeriod);
 			fpsAccumulator = 0;
-			fpsNextPeriod += 1;
+			fpsNextPeriod += fpsMeasurePeriod;
 		}
 
 		CalculateZoomData2D();
