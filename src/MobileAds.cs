@@ -165,8 +165,8 @@ public class MobileAds : MonoBehaviour {
 
         // create the banner, inform the user
         Debug.Log ("Create Banner Request Sent");
-        // The cast maps AdSizes.Banner (0) to AdSize.Banner; any other value gives SmartBanner.
-        banner = new BannerView (id, (int) adSize == 0 ? AdSize.Banner : AdSize.SmartBanner, bannerPosition);
+        // AdSizes.Banner gives AdSize.Banner; any other value gives SmartBanner.
+        banner = new BannerView (id, adSize == AdSizes.Banner ? AdSize.Banner : AdSize.SmartBanner, bannerPosition);
 
         if (banner == null) {
             Debug.Log ("Banner not created. Trying again.");
