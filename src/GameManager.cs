@@ -96,6 +96,6 @@ public class GameManager
     public bool isCarrotEnabled = false;
     public GameObject HandObject;
     public bool itemselect = false;
-    public int CHracter = 0;
+    public int Character = 0;
     #endregion
 }

@@ -11,12 +11,12 @@ public class PlayPanel : MonoBehaviour {
 	// Use this for initialization
 	void OnEnable () {
       
-        // The doll shows only after a character is picked. CHracter must be a valid index into
+        // The doll shows only after a character is picked. Character must be a valid index into
         // dollImages.
         if(GameplayManager.Instance.isGameStarted)
         {
             Object.SetActive(true);
-            doll.GetComponent<SpriteRenderer>().sprite = dollImages[GameManager.Instance.CHracter];
+            doll.GetComponent<SpriteRenderer>().sprite = dollImages[GameManager.Instance.Character];
           
         }
 	}

@@ -8,11 +8,11 @@ public class SelectionPanel : MonoBehaviour {
     
     public void OnImageClick(int imgNo)
     {
-        // Set these before the panel switch, because PlayPanel reads the flag and CHracter when it
+        // Set these before the panel switch, because PlayPanel reads the flag and Character when it
         // is enabled.
         GameplayManager.Instance.isGameStarted = true;
         Bg.sprite = FirstBg;
-        GameManager.Instance.CHracter = imgNo;
+        GameManager.Instance.Character = imgNo;
         // Switch to Game screen
         UIManager.Instance.ActivePanelForThisKeyWithoutFadding("Play");
         GridManager.Instance.mainPanelButtonClicked(0);

@@ -107,7 +107,7 @@ public class DressingTests : GameTest
         GameManager manager = GameManager.Instance;
         Run("SelectionPanel.OnImageClick 3", "GameplayManager.QuittButton");
         Assert.Same(manager, GameManager.Instance);
-        Assert.Equal(3, GameManager.Instance.CHracter);
+        Assert.Equal(3, GameManager.Instance.Character);
         GameplayManager.Instance.isGameStarted = true;
         Run("UIManager.ActivePanelForThisKeyWithoutFadding Play");
         Assert.Equal("doll3", Sprite("Doll"));
