@@ -29,14 +29,14 @@ public class ServicesInitializer : MonoBehaviour {
         } else {
             if (!initialized) {
                 initialized = true;
-                var mManager = Instantiate (servicesPrefab);
-                services = mManager.GetComponent<GameSettings> ();
+                var servicesObject = Instantiate (servicesPrefab);
+                services = servicesObject.GetComponent<GameSettings> ();
                 // The platform is set on the new copy, not on the prefab asset.
                 // GameSettings.instance.platform is later read by MobileAds to choose ad IDs.
                 services.platform = biuldPlateform;
                 // The name drops the "(Clone)" suffix that Instantiate adds.
-                mManager.name = servicesPrefab.name;
-                DontDestroyOnLoad (mManager);
+                servicesObject.name = servicesPrefab.name;
+                DontDestroyOnLoad (servicesObject);
             }
         }
     }
