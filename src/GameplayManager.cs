@@ -66,7 +66,7 @@ public class GameplayManager : MonoBehaviour
     {
         // The star total comes from PlayerPrefs each time, so it adds to the saved value and not
         // to the in-memory one.
-        gameStars = PlayerPrefs.GetInt("Stars"); ;
+        gameStars = PlayerPrefs.GetInt("Stars");
         gameStars = gameStars + count;
         stars.text = "" + gameStars;
         // This writes the total but does not call Save, so the write may be lost if the app is

@@ -170,7 +170,7 @@ public static class Methods {
     /// with 2 places gives floor(256.7) / 100 = 2.56, and -2.561 gives -2.57.
     /// </summary>
     public static float Round(this float value, int decimalPlaces) {
-        return (float)(Mathf.Floor(value * Power(10f, decimalPlaces)) / Power(10f, decimalPlaces));
+        return Mathf.Floor(value * Power(10f, decimalPlaces)) / Power(10f, decimalPlaces);
     }
 
     public static bool Approximately(this float value, float number) {
@@ -374,7 +374,7 @@ public static class Methods {
         var dst = destination.AddComponent(type) as T;
         var fields = type.GetFields();
         foreach (var field in fields) field.SetValue(dst, field.GetValue(original));
-        return dst as T;
+        return dst;
     }
     /// <summary>
     /// speed is the Slerp fraction applied per call, not per second. A value of 1 snaps to the
